@@ -1,0 +1,8 @@
+namespace Al_Bratanor_Nashr.Data.Enums
+{
+    public enum CopyApplicationType
+    {
+        Word,
+        InDesign
+    }
+}

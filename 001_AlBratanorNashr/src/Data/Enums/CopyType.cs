@@ -1,0 +1,8 @@
+namespace Al_Bratanor_Nashr.Data.Enums
+{
+    public enum CopyType
+    {
+        Unicode,
+        Fontface
+    }
+}

@@ -1,0 +1,238 @@
+using Al_Bratanor_Nashr.Data;
+using Al_Bratanor_Nashr.Data.Constants;
+using Al_Bratanor_Nashr.Data.Enums;
+using Al_Bratanor_Nashr.Data.Models;
+using Al_Bratanor_Nashr.Helpers.Interfaces;
+using Al_Bratanor_Nashr.Models;
+using Al_Bratanor_Nashr.ViewModels;
+using HtmlAgilityPack;
+using LiteDB;
+using System.Text;
+
+namespace Al_Bratanor_Nashr.Helpers.Classes
+{
+    public class QuranHtmlBuilder:IQuranHtmlBuilder
+    {
+        private IHtmlHelper _HTMlHelper;
+        private NasherContext QuranContext;
+
+        public QuranHtmlBuilder(IHtmlHelper HtmlHelper,NasherContext Context)
+        {
+            _HTMlHelper = HtmlHelper;
+            QuranContext = Context;
+        }
+
+        public string Build(QuranCopyViewModel quranCopyViewModel, SettingsViewModel settings)
+        {
+           
+            var brackets1 = string.Empty;
+            var brackets2 = string.Empty;
+            var chapters = string.Empty;
+            var attribute = string.Empty;
+          var qal= settings.HasQal? $"<span style=\"font-family:Bratanor_EM;font-size:{settings.FontSize}pt;color:{settings.FontColor}\">قَالَ تَعَالَى</span>: ":"";
+            var suraAyaRahNo = settings.AttributionType == "innewline" ?"<br/>" : string.Empty;
+            if (settings.HasBrackets == true && int.TryParse(settings.Brackets, out var bracketFrom))
+            {
+                brackets1 = $"<span style=\"font-family:Bratanor_EM;font-size:{settings.FontSize}pt;color:{settings.BracketsColor}\">&#{bracketFrom};</span>";
+                brackets2 = $"<span style=\"font-family:Bratanor_EM;font-size:{settings.FontSize}pt;color:{settings.BracketsColor}\">&#{bracketFrom - 1};</span>";
+            }
+            if (settings.HasIsteaza == true)
+            {
+                chapters += $"<span lang=\"AR-SA\" dir=\"RTL\" style=\"font-family:Bratanor_EM;font-size:{settings.FontSize}pt;color:{settings.FontColor}\">أَعُوذُ بِاللَّهِ مِنَ اَ۬لشَّيْطَٰنِ اِ۬لرَّجِيمِ</span><br/>";
+            }
+            if (settings.HasBasmala == true)
+            {
+                chapters += $"<span lang=\"AR-SA\" dir=\"RTL\" style=\"font-family:Bratanor_EM;font-size:{settings.FontSize}pt;color:{settings.FontColor}\">بِسْ‍مِ اِ۬للَّهِ اِ۬لرَّحْمَٰنِ اِ۬لرَّحِي‍مِ</span><br/>";
+            }
+            if (settings.AttributionType != "none")
+            {
+                attribute = $"{suraAyaRahNo}" +
+                    $"<span lang=\"AR-SA\" dir=\"RTL\" style=\"font-family:'{settings.AttributionFont}';font-size:{settings.AttributionFontSize}pt;color:{settings.AttributionColor};\">[{quranCopyViewModel.MinSuraName}: </span>" +
+                    $"<span lang=\"EN-US\" dir=\"LTR\" style=\"font-family:'{settings.AttributionFont}';font-size:{settings.AttributionFontSize}pt;color:{settings.AttributionColor};\">{quranCopyViewModel.MinSuraMinAyanum} – </span>" +
+                              (string.IsNullOrEmpty(quranCopyViewModel.MaxSuraName) ?
+                    $"<span lang=\"EN-US\" dir=\"LTR\" style=\"font-family:'{settings.AttributionFont}';font-size:{settings.AttributionFontSize}pt;color:{settings.AttributionColor};\">{quranCopyViewModel.MinSuraMaxAyanum}</span>"
+                         : $"<span lang=\"AR-SA\" dir=\"RTL\" style=\"font-family:'{settings.AttributionFont}';font-size:{settings.AttributionFontSize}pt;color:{settings.AttributionColor};\">{quranCopyViewModel.MaxSuraName}:  </span>" +
+                    $"<span lang=\"EN-US\" dir=\"LTR\" style=\"font-family:'{settings.AttributionFont}';font-size:{settings.AttributionFontSize}pt;color:{settings.AttributionColor};\">{quranCopyViewModel.MaxSuraMaxAyanum}</span>") +
+                    $"<span lang=\"AR-SA\" dir=\"RTL\" style=\"font-family:'{settings.AttributionFont}';font-size:{settings.AttributionFontSize}pt;color:{settings.AttributionColor};\">]</span>";
+            }
+            string HTMLSting = $"<p lang=\"AR-SA\" dir=\"RTL\">{chapters}{qal}{brackets1}{quranCopyViewModel.Copy}{brackets2} {attribute}</p>";
+
+            return HTMLSting;
+
+        }
+
+        public void Clean(HtmlNode html, SettingsViewModel settings)
+        {
+            _HTMlHelper.RemoveElementBySelector(html, ".//br");
+            _HTMlHelper.RemoveElementBySelector(html, ".//*[@class='thomnImage']");
+            _HTMlHelper.RemoveElementBySelector(html, ".//*[@class='suratitle']");
+            _HTMlHelper.ReplaceElementBySelector(html, ".//*[@class='besm']", "<br />");
+            if (settings.CopyApplicationType == CopyApplicationType.Word)
+            {
+                _HTMlHelper.UpdateElementBySelector(html, ".//*[@class='sajda']", node => node.SetAttributeValue("style", "color:" + settings.SajdaColor));
+                _HTMlHelper.UpdateElementBySelector(html, ".//*[@class='star']", node => node.SetAttributeValue("style", "color:" + settings.StarColor));
+            }
+            if (html.ChildNodes.Count > 0)
+            {
+                if (html.ChildNodes[0].OriginalName == "br")
+                {
+                    html.ChildNodes[0].Remove();
+                }
+            }
+        }
+
+        public QuranCopyViewModel GetSuraRange(long SuraId, long StartAya, long EndAya)
+        {
+            var Ayas = QuranContext.Ayas.Find(c => c.SuraId == SuraId && c.AyaNumber >= StartAya && c.AyaNumber <= EndAya).OrderBy(c => c.AyaNumber).ToList();
+            return ParseByAya(Ayas);
+        }
+
+        public QuranCopyViewModel GetThomn(long ThomnNumber)
+        {
+            var Ayas = QuranContext.Ayas.Find(c => c.ThomnNumber == ThomnNumber).OrderBy(c => c.Id).ToList();
+            return ParseByAya(Ayas);
+        }
+
+        public QuranCopyViewModel ParseByAya(List<Aya> ayas)
+        {
+            SettingsHelper.LoadSettings();
+            var settings = SettingsHelper.Settings ?? new SettingsViewModel();
+
+            StringBuilder entityString = new StringBuilder();
+            long PageNumber = 0;
+            var quranCopyViewModel = new QuranCopyViewModel
+            {
+                MinSuraNum = ayas?.Min(c => c.SuraId),
+                MaxSuraNum = ayas?.Max(c => c.SuraId)
+            };
+            var MinSura = QuranContext.Suras.FindOne(c => c.Id == quranCopyViewModel.MinSuraNum);
+            quranCopyViewModel.MinSuraName = MinSura?.Name;
+            quranCopyViewModel.MinSuraMinAyanum = ayas?.Where(c => c.SuraId == quranCopyViewModel.MinSuraNum).Min(c => c.AyaNumber);
+            Sura? MaxSura = null;
+            if (quranCopyViewModel.MaxSuraNum != quranCopyViewModel.MinSuraNum)
+            {
+                MaxSura = QuranContext.Suras.FindOne(c => c.Id == quranCopyViewModel.MaxSuraNum);
+                quranCopyViewModel.MaxSuraMaxAyanum = ayas?.Where(c => c.SuraId == quranCopyViewModel.MaxSuraNum)?.Max(c => c.AyaNumber);
+                quranCopyViewModel.MaxSuraName = MaxSura?.Name;
+            }
+            else
+            {
+                quranCopyViewModel.MinSuraMaxAyanum = ayas?.Where(c => c.SuraId == quranCopyViewModel.MinSuraNum).Max(c => c.AyaNumber);
+            }
+            long? LastSura = 0;
+            foreach (var ayaitem in ayas)
+            {
+
+                if (ayaitem.AyaNumber > 1 && LastSura == 0)
+                {
+                    LastSura = ayaitem.SuraId;
+                }
+                if (settings?.CopyType == CopyType.Fontface)
+                {
+                    if (ayaitem.PageNumber > PageNumber)
+                    {
+                        if (PageNumber > 0)
+                        {
+                            entityString.Append("</span>");
+                        }
+                        PageNumber = ayaitem.PageNumber;
+                        entityString.Append($"<span style=\"font-family:LQF_P{PageNumber.ToString().PadLeft(3, '0')}_QN{settings?.FontSuffix};\">");
+                    }
+                    if (ayaitem.AyaNumber == 1 && ayaitem.SuraId != LastSura)
+                    {
+                        if (LastSura > 0)
+                        {
+                            entityString.Append($"<span class=\"besm\"></span>");
+                        }
+                        LastSura = ayaitem.SuraId;
+                    }
+                    entityString.Append(ayaitem.Text + " ");
+                }
+                else
+                {
+                    if (ayaitem.AyaNumber == 1 && ayaitem.SuraId != LastSura)
+                    {
+                        if (LastSura > 0)
+                        {
+                            entityString.Append($"<span class=\"besm\"></span>");
+                        }
+                        LastSura = ayaitem.SuraId;
+                    }
+                    entityString.Append(ayaitem.OthmaniText + " ");
+                }
+            }
+            if (settings?.CopyType == CopyType.Fontface)
+            {
+                entityString.Append($"</span>");
+            }
+            quranCopyViewModel.Copy = entityString.ToString();
+            return quranCopyViewModel;
+        }
+
+        public QuranCopyViewModel ParseByWord(List<long> quranWordIds)
+        {
+            SettingsHelper.LoadSettings();
+            var settings = SettingsHelper.Settings ?? new SettingsViewModel();
+            var words = QuranContext.Words.Find(c => quranWordIds.Contains(c.WordID)).ToList();
+            var quranCopyViewModel = new QuranCopyViewModel();
+            if (words.Count > 0)
+            {
+                quranCopyViewModel.MinSuraNum = words.Min(c => c.SuraNum);
+                quranCopyViewModel.MaxSuraNum = words.Max(c => c.SuraNum);
+                var MinSura = QuranContext.Suras.FindOne(c => c.Id == quranCopyViewModel.MinSuraNum);
+                quranCopyViewModel.MinSuraName = MinSura?.Name;
+                quranCopyViewModel.MinSuraMinAyanum = words.Where(c => c.SuraNum == quranCopyViewModel.MinSuraNum).Min(c => c.AyaNum_MD1);
+                Sura? MaxSura = null;
+                if (quranCopyViewModel.MaxSuraNum != quranCopyViewModel.MinSuraNum)
+                {
+                    MaxSura = QuranContext.Suras.FindOne(c => c.Id == quranCopyViewModel.MaxSuraNum);
+                    quranCopyViewModel.MaxSuraMaxAyanum = words.Where(c => c.SuraNum == quranCopyViewModel.MaxSuraNum)?.Max(c => c.AyaNum_MD1);
+                    quranCopyViewModel.MaxSuraName = MaxSura?.Name;
+                }
+                else
+                {
+                    quranCopyViewModel.MinSuraMaxAyanum = words.Where(c => c.SuraNum == quranCopyViewModel.MinSuraNum).Max(c => c.AyaNum_MD1);
+                }
+            }
+
+            var listString = new List<string>();
+            foreach (var wordItem in words)
+            {
+                if (!string.IsNullOrEmpty(wordItem.WordOthmani))
+                {
+                    if (wordItem.SuraStart == 1)
+                    {
+                        listString.Add("<br/>");
+                    }
+                    if (wordItem.WordNoDic == "سجدة" && settings != null && settings.CopyApplicationType == CopyApplicationType.Word)
+                    {
+                        listString.Add($"<span style=\"color:{settings?.SajdaColor}\">{wordItem.WordOthmani}</span>");
+                    }
+                    else if (wordItem.WordNoDic == "*" && settings != null && settings.CopyApplicationType == CopyApplicationType.Word)
+                    {
+                        listString.Add($"<span style=\"color:{settings?.StarColor}\">{wordItem.WordOthmani}</span>");
+                    }
+                    else
+                    {
+                        listString.Add(wordItem.WordOthmani);
+                    }
+
+                    if (wordItem.AyaEnd == 1)
+                    {
+                        listString.Add(wordItem.AyaNum_MD1.ToString());
+                    }
+                }
+            }
+
+            if(listString.Count > 0)
+            {
+                if(listString[0]== "<br/>")
+				{
+                    listString.RemoveAt(0);
+                }
+            }
+            quranCopyViewModel.Copy = string.Join(" ", listString);
+            return quranCopyViewModel;
+        }
+    }
+}

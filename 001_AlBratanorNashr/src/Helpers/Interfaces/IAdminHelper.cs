@@ -1,0 +1,7 @@
+namespace Al_Bratanor_Nashr.Helpers.Interfaces
+{
+    interface IAdminHelper
+    {
+        bool IsRunningAsAdmin();
+    }
+}
