@@ -94,7 +94,7 @@ public class SelectThomnCopyRangeModal : ComponentBase
     {
         if (long.TryParse(CurrentPage, out long ci))
         {
-            QuranPage cp = NasherContext.QuranPages.FindById(ci);
+            QuranPage cp = NasherContext.QuranPages.FindOne(c => c.Id == ci);
             SelectedThomn = cp?.ThomnNumber ?? 1;
         }
         else
@@ -113,7 +113,7 @@ public class SelectThomnCopyRangeModal : ComponentBase
     {
         if (SelectedThomn != null)
         {
-            var _ = SettingsHelper.LoadSettings();
+            SettingsHelper.LoadSettings();
             await QuranCopyHelper.ThomnToClipboard(JS, (long)SelectedThomn);
         }
         await JS.InvokeVoidAsync("hideBootStrapModal", "#SelectThomnCopyRange");

@@ -3,7 +3,6 @@ using Al_Bratanor_Nashr.Data.Constants;
 using Al_Bratanor_Nashr.Data.Enums;
 using Al_Bratanor_Nashr.Data.Models;
 using Al_Bratanor_Nashr.Helpers.Interfaces;
-using Al_Bratanor_Nashr.Models;
 using Al_Bratanor_Nashr.ViewModels;
 using HtmlAgilityPack;
 using LiteDB;
