@@ -8,7 +8,7 @@ public class NasherContext : IDisposable
     private readonly LiteDatabase _db;
     public NasherContext()
     {
-        var DbPath = Path.Combine(FileSystem.AppDataDirectory, "QuranDb.db");
+        var DbPath = Path.Combine(FileSystem.AppDataDirectory, "qurandb.db");
         _db = new LiteDatabase(DbPath);
     }
 

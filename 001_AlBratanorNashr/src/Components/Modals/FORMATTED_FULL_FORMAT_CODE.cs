@@ -67,7 +67,7 @@ namespace Al_Bratanor_Nashr.Components.Modals {
                         bodyBuilder.CloseElement();
                         bodyBuilder.AddMarkupContent(43, "\r\n                                ");
                         bodyBuilder.OpenElement(44, "td");
-                        bodyBuilder.AddContent(45, (string)Locale["SuraType_" + sura.type.ToString()]);
+                        bodyBuilder.AddContent(45, (string)Locale["SuraType_" + (sura.type != 0).ToString()]);
                         bodyBuilder.CloseElement();
                         bodyBuilder.CloseElement();
                     }

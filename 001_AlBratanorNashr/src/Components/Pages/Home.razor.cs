@@ -106,7 +106,7 @@ namespace Al_Bratanor_Nashr.Components.Pages
         }
 
         string Direction => System.Globalization.CultureInfo.CurrentCulture.Name.StartsWith("ar") ? "rtl" : "ltr";
-        string CurrentCulture { get => Locale[System.Globalization.CultureInfo.CurrentCulture.TwoLetterISOLanguageName].Value; set { } }
+        string CurrentCulture { get => Locale[System.Globalization.CultureInfo.CurrentCulture.Name.StartsWith("ar") ? "ar" : "En"].Value; set { } }
 
         void LoadPage(string newPageNumber, string suraToHighLight = null, string ayaToHighLight = null)
         {
