@@ -43,7 +43,7 @@ namespace Microsoft.Maui.Platform
             ? cache
             : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".cache"));
 
-        public string AppDataDirectory => Folder(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
+        public string AppDataDirectory => Folder(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create));
 
         public Task<Stream> OpenAppPackageFileAsync(string filename) =>
             Task.FromResult<Stream>(File.OpenRead(Path.Combine(AppContext.BaseDirectory, filename)));

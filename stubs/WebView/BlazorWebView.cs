@@ -120,7 +120,7 @@ namespace Microsoft.Maui
             {
                 "--app=" + uri, $"--window-size={(int)width},{(int)height}", $"--window-position={(int)x},{(int)y}",
                 "--user-data-dir=" + Path.Combine(FileSystem.CacheDirectory, "webview"),
-                "--no-first-run", "--disable-background-networking", "--disable-component-update", "--disable-sync", "--disable-quic",
+                "--no-first-run", "--log-level=3", "--disable-background-networking", "--disable-component-update", "--disable-sync", "--disable-quic",
             })
                 start.ArgumentList.Add(argument);
             if (Environment.UserName == "root")
