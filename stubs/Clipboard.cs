@@ -36,8 +36,6 @@ namespace Windows.ApplicationModel.DataTransfer
 
         internal DataPackageView(Dictionary<string, string> formats) => _formats = formats;
 
-        public IReadOnlyList<string> AvailableFormats => [.. _formats.Keys];
-
         public bool Contains(string formatId) => _formats.ContainsKey(formatId);
 
         public Task<string> GetHtmlFormatAsync() => Get(StandardDataFormats.Html);

@@ -46,10 +46,6 @@ namespace Microsoft.Maui
 {
     public abstract class MauiWinUIApplication : Microsoft.UI.Xaml.Application
     {
-        public IServiceProvider Services { get; protected set; } = null!;
-
-        public IApplication Application { get; protected set; } = null!;
-
         protected abstract MauiApp CreateMauiApp();
 
         /// <summary>What WinUI's XAML compiler generates from WinUI/App.xaml, which declares no resources.</summary>
@@ -60,12 +56,12 @@ namespace Microsoft.Maui
         protected override void OnLaunched(LaunchActivatedEventArgs args)
         {
             Platform.LinuxPlatform.Register();
-            Services = CreateMauiApp().Services;
-            Application = Services.GetRequiredService<IApplication>();
-            var window = (Window)Application.CreateWindow(new ActivationState(new MauiContext(Services)));
+            var services = CreateMauiApp().Services;
+            var application = services.GetRequiredService<IApplication>();
+            var window = (Window)application.CreateWindow(new ActivationState(new MauiContext(services)));
             var webView = (BlazorWebView)((ContentPage)window.Page!).Content;
-            using var host = new ChromiumWebViewHost(Services, webView);
-            ((Element)Application).Handler = new Platform.TerminateHandler(host.Close);
+            using var host = new ChromiumWebViewHost(services, webView);
+            ((Element)application).Handler = new Platform.TerminateHandler(host.Close);
             host.Show(window.Title, window.Width, window.Height, window.X, window.Y);
         }
     }

@@ -86,9 +86,9 @@ namespace Microsoft.Maui
 
             var baseUri = new Uri(_server.Urls.First() + "/");
             var hostPage = _webView.HostPage ?? "wwwroot/index.html";
-            var contentRoot = Path.Combine(AppContext.BaseDirectory, Path.GetDirectoryName(hostPage) ?? "");
-            manager = new SocketWebViewManager(_services, baseUri, new PhysicalFileProvider(contentRoot),
-                Path.GetRelativePath(Path.GetDirectoryName(hostPage) ?? "", hostPage), this, width, height, x, y);
+            var contentFolder = Path.GetDirectoryName(hostPage) ?? "";
+            manager = new SocketWebViewManager(_services, baseUri, new PhysicalFileProvider(Path.Combine(AppContext.BaseDirectory, contentFolder)),
+                Path.GetRelativePath(contentFolder, hostPage), this, width, height, x, y);
 
             manager.Dispatcher.InvokeAsync(async () =>
             {
