@@ -91,10 +91,11 @@ public class CopyTests : ProgramTest
         await home.Find("#SelectThomnCopyRange .btn-primary").ClickAsync(new());
 
         var html = await ClipboardHtml();
-        Assert.Contains($"color:Black;\">{Aya(112, 1)} ", html);
-        Assert.Contains($"{Aya(112, 4)} <br>{Aya(113, 1)} ", html);
+        Assert.Contains($"color:Black;\">{Aya(106, 3)} ", html);
+        Assert.Contains($"{Aya(106, 4)} <br>{Aya(107, 1)} ", html);
         Assert.Contains($"{Aya(114, 6)} </span>", html);
-        Assert.Contains("[الإخلاص: </span>", html);
+        Assert.Contains("[قريش: </span>", html);
+        Assert.Contains(">3 – </span>", html);
         Assert.Contains(">الناس:  </span>", html);
         Assert.Contains(">6</span>", html);
     }

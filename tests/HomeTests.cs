@@ -107,14 +107,14 @@ public class HomeTests : ProgramTest
     public async Task SuraIndex_TogglesGridAndListAndGoesToTheSurasPage()
     {
         var home = RenderHome();
-        Assert.Equal(5, home.FindAll("#SuraList .suraGridItem").Count);
+        Assert.Equal(114, home.FindAll("#SuraList .suraGridItem").Count);
 
         await home.Find($"#SuraList button:not([disabled])").ClickAsync(new());
         var rows = home.FindAll("#SuraList .suraListItem");
         Assert.Equal(Locale["SuraType_True"].Value, rows[1].Children[3].TextContent);
         Assert.Equal(Locale["SuraType_False"].Value, rows[0].Children[3].TextContent);
 
-        await rows[4].ClickAsync(new());
+        await rows[113].ClickAsync(new());
         Assert.Equal("612", home.Find("input[max]").GetAttribute("value"));
         Assert.True(JSCalled("hideBootStrapModal", "#SuraList"));
         await home.Find($"#SuraList button:not([disabled])").ClickAsync(new());
@@ -128,7 +128,7 @@ public class HomeTests : ProgramTest
         string Counts() => string.Join("|", home.FindAll("#Search .mt-2 span").Select(span => span.TextContent));
 
         await home.Find("#Search input").InputAsync("الله");
-        Assert.Equal($"{Locale["AyaCount"].Value}: 8|{Locale["SuraCount"].Value}: 3", Counts());
+        Assert.Equal($"{Locale["AyaCount"].Value}: 1746|{Locale["SuraCount"].Value}: 85", Counts());
         await home.Find("#Search input").InputAsync("ال");
         Assert.Empty(home.FindAll("#Search tbody tr"));
         Assert.Equal($"{Locale["AyaCount"].Value}: 0|{Locale["SuraCount"].Value}: 0", Counts());
