@@ -11,11 +11,15 @@ public class LauncherTests
 
     string Application => Path.Combine(_root, "Application");
 
-    string RunLauncher()
+    /// <summary>Without administrator rights, the launcher runs as the unprivileged user nobody.</summary>
+    string RunLauncher(bool withoutAdminRights = false)
     {
         foreach (var file in new[] { "Launcher.dll", "Launcher.runtimeconfig.json", "Launcher.deps.json" })
             File.Copy(Path.Combine(AppContext.BaseDirectory, file), Path.Combine(_root, file), true);
-        var start = new ProcessStartInfo("dotnet", Path.Combine(_root, "Launcher.dll")) { RedirectStandardOutput = true };
+        var start = withoutAdminRights
+            ? new ProcessStartInfo("setpriv", ["--reuid=65534", "--regid=65534", "--clear-groups", "dotnet", Path.Combine(_root, "Launcher.dll")])
+            : new ProcessStartInfo("dotnet", Path.Combine(_root, "Launcher.dll"));
+        start.RedirectStandardOutput = true;
         using var launcher = Process.Start(start)!;
         var output = launcher.StandardOutput.ReadToEnd();
         launcher.WaitForExit();
@@ -58,6 +62,19 @@ public class LauncherTests
         Assert.True(File.Exists(Path.Combine(Application, "Nasher.zip")));
         Assert.Equal("db", File.ReadAllText(Path.Combine(Application, "data", "qurandb.db")));
         Assert.True(Started());
+    }
+
+    [Fact]
+    public void FirstRunWithoutAdminRights_InAProtectedFolder_ReportsTheRightsNeededAndChangesNothing()
+    {
+        Directory.CreateDirectory(Application);
+        using (var zip = ZipFile.Open(Path.Combine(Application, "Nasher.zip"), ZipArchiveMode.Create))
+            AddApp(zip);
+        File.SetUnixFileMode(_root, (UnixFileMode)0b111_101_101);
+        File.SetUnixFileMode(Application, (UnixFileMode)0b101_101_101);
+
+        Assert.Equal("Error: Al-Bratanor-Nashr needs administrator rights to install.\n", RunLauncher(withoutAdminRights: true));
+        Assert.Equal(["Nasher.zip"], Directory.GetFiles(Application).Select(Path.GetFileName));
     }
 
     [Fact]

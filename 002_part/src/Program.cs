@@ -36,7 +36,14 @@ class Program
                 // Write "uninstalled" to statuesFile if file doesn't exists
         else
         {
-            File.WriteAllText(statusPath, "uninstalled");
+            try
+            {
+                File.WriteAllText(statusPath, "uninstalled");
+            }
+            catch (UnauthorizedAccessException)
+            {
+                // A protected folder: the run with admin rights below writes the status
+            }
             isUserUnInstalled = true;
         }          
         
@@ -124,7 +131,15 @@ class Program
             Verb = "runas"                      // Request administrator privileges
         };
 
-        Process.Start(processInfo);
+        try
+        {
+            Process.Start(processInfo);
+        }
+        catch (System.ComponentModel.Win32Exception)
+        {
+            // The elevation was declined
+            Console.WriteLine($"Error: {APP_NAME} needs administrator rights to install.");
+        }
         Environment.Exit(0); // Cleanly exit the non-admin process
     }
 }
