@@ -1,7 +1,9 @@
 using System.Globalization;
 using Al_Bratanor_Nashr.Data;
 using Al_Bratanor_Nashr.Data.Enums;
+using Al_Bratanor_Nashr.Components.Layout;
 using Al_Bratanor_Nashr.Helpers.Classes;
+using Al_Bratanor_Nashr.ViewModels;
 using Bunit;
 using Microsoft.Maui.Storage;
 using Windows.ApplicationModel.DataTransfer;
@@ -54,7 +56,13 @@ public class CopyTests : ProgramTest
         Assert.False(Clipboard.GetContent().Contains(StandardDataFormats.Html));
         var rtf = await Clipboard.GetContent().GetRtfAsync();
         Assert.StartsWith(@"{\rtf1\ansi\deff0{\fonttbl{\f0 Times New Roman;}{\f1 Bratanor_EM;}{\f2 Arial;}{\f3 LQF_P001_QN;}}", rtf);
-        Assert.Contains(@"\f1 \fs40 \cf3 \u-665?\f3 \fs40 \cf2 \u1649?", rtf);
+        Assert.Contains(@"{\f1 \fs40 \cf3 \u-665?}{\f3 \fs40 \cf2 \u1649?", rtf);
+
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        Assert.Contains(@"\pard\rtlpar\qr {\fs21 \cf2 a \{b\} \\c} e \par",
+            HtmlToRtfConverter.HtmlToRtf("<p dir=\"rtl\"><span style=\"font-size:10.5pt;color:Red\">a {b} \\c</span> e</p>"));
+        CultureInfo.CurrentCulture = culture;
     }
 
     [Fact]
@@ -131,5 +139,11 @@ public class CopyTests : ProgramTest
         await home.Find("#Settings a.circlebutton").ClickAsync(new());
         Assert.Equal(20, SettingsHelper.Settings!.FontSize);
         Assert.Contains("\"FontSize\":19", Preferences.Get("Settings", ""));
+
+        var dropDown = Render<CustomDropDownComponent>(parameters => parameters
+            .Add(p => p.DisplayOptionsItems, [new SelectListItem { Display = "Sky", Value = "#87CEEB" }])
+            .Add(p => p.Value, "#87CEEB"));
+        Assert.Equal("Sky", dropDown.Find("button").TextContent.Trim());
+        Assert.Equal("background-color:#87CEEB", dropDown.Find("button .colorbox").GetAttribute("style"));
     }
 }

@@ -33,15 +33,15 @@ internal class FontHelper : IFontHelper
             using (var targetStream = File.Create(targetPath))
             {
                 await sourceStream.CopyToAsync(targetStream);
-                // AddFontResource makes the font usable in the current session, and the registry
-                // value lets Windows load it again at later sign-ins.
-                AddFontResource(targetPath);
-
-                Registry.SetValue(
-                    @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows NT\CurrentVersion\Fonts",
-                    fontName,
-                    targetPath);
             }
+            // Once the copy is closed, AddFontResource makes the font usable in the current
+            // session, and the registry value lets Windows load it again at later sign-ins.
+            AddFontResource(targetPath);
+
+            Registry.SetValue(
+                @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows NT\CurrentVersion\Fonts",
+                fontName,
+                targetPath);
         }
     }
     public bool CheckAllFonts()
@@ -52,7 +52,7 @@ internal class FontHelper : IFontHelper
             // counts once after Distinct. A count equal to TTFFonts.Length means every listed
             // family is installed, provided the array has no duplicate names.
             var versions = CanvasFontSet.GetSystemFontSet().Fonts
-            .Where(c => ViewConstants.TTFFonts.Contains(c.FamilyNames["en-us"]))
+            .Where(c => ViewConstants.TTFFonts.Contains(c.FamilyNames.GetValueOrDefault("en-us")))
             .Select(fontFamily => fontFamily.FamilyNames["en-us"])
             .Distinct()
             .Count();

@@ -19,7 +19,7 @@ public class RtfClipboard : IRtfClipboard
 
         // نrtf بسيط بخط واحد مع ترميز يونيكود
         string rtf =
-    $@"{{\rtf1\ansi\deff0{{\fonttbl{{\f0\fnil {fontName};}}}}\viewkind4\uc1\pard\rtlpar\qright\lang1025\f0 {rtfEscaped}}}";
+    $@"{{\rtf1\ansi\deff0{{\fonttbl{{\f0\fnil {fontName};}}}}\viewkind4\uc1\pard\rtlpar\qr\lang1025\f0 {rtfEscaped}}}";
 
         var dp = new DataPackage();
         dp.SetRtf(rtf);

@@ -125,7 +125,7 @@ namespace Al_Bratanor_Nashr.Components.Layout {
             __builder.AddAttribute(7, "aria-expanded", "false");
             var selected = SelectedValue;
             if (selected != null) {
-                __builder.AddContent(8, Func(selected.Value, selected.Display));
+                __builder.AddContent(8, Func(selected.Display, selected.Value));
             } else {
                 __builder.AddContent(9, (string)Locale["PleaseSelect"]);
             }
@@ -139,10 +139,10 @@ namespace Al_Bratanor_Nashr.Components.Layout {
                     __builder.OpenElement(14, "li");
                     __builder.OpenElement(15, "a");
                     __builder.AddAttribute(16, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => OnChange(option)));
-                    __builder.AddAttribute(17, "style", "cursor:none;");
+                    __builder.AddAttribute(17, "style", "cursor:pointer;");
                     __builder.AddAttribute(18, "class", "dropdown-item " + (option.Value == Value ? "active" : ""));
                     __builder.AddAttribute(19, "href", "#");
-                    __builder.AddContent(20, Func(option.Value, option.Display));
+                    __builder.AddContent(20, Func(option.Display, option.Value));
                     __builder.CloseElement();
                     __builder.CloseElement();
                 }

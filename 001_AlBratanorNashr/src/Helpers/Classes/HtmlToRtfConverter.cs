@@ -16,8 +16,8 @@ namespace Al_Bratanor_Nashr.Helpers.Classes
                 return string.Empty;
             }
 
-            // Normalize input (handle encoded HTML)
-            html = WebUtility.HtmlDecode(html);
+            // Escape the text's RTF special characters before any RTF control word is added
+            html = html.Replace(@"\", @"\\").Replace("{", @"\{").Replace("}", @"\}");
 
             // Break into paragraph chunks
             var paragraphs = Regex.Split(html, @"(?i)</p\s*>")
@@ -123,7 +123,7 @@ namespace Al_Bratanor_Nashr.Helpers.Classes
         }
 
         // Processes inner HTML: finds spans with inline styles, replaces them with RTF formatting,
-        // then removes any remaining HTML tags and escapes unicode/newlines safely.
+        // then removes any remaining HTML tags, decodes the text and escapes unicode/newlines safely.
         private static string ProcessSpans(string htmlFragment, Dictionary<string, int> fonts, Dictionary<string, (int r, int g, int b)> colors)
         {
             // We'll run a simple loop replacing innermost spans first to keep nesting sane.
@@ -161,7 +161,7 @@ namespace Al_Bratanor_Nashr.Helpers.Classes
                             else if (k == "font-size")
                             {
                                 var m = Regex.Match(v, @"(?i)(\d+(\.\d+)?)\s*pt");
-                                if (m.Success && double.TryParse(m.Groups[1].Value, out var sz))
+                                if (m.Success && double.TryParse(m.Groups[1].Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var sz))
                                 {
                                     fontSizePt = sz;
                                 }
@@ -227,15 +227,16 @@ namespace Al_Bratanor_Nashr.Helpers.Classes
                         rtfPrefix.Append(@"\cf").Append(colorIdx).Append(' ');
                     }
 
-                    // Return rtf prefix followed by inner content (which may contain nested formatting)
-                    return rtfPrefix.ToString() + content;
+                    // Return a group of the rtf prefix and the inner content (which may contain nested
+                    // formatting), so that the formatting ends with the span
+                    return "{" + rtfPrefix.ToString() + content + "}";
                 }, RegexOptions.Singleline);
             }
 
-            // after processing spans, remove any remaining HTML tags
-            var cleaned = Regex.Replace(curr, @"<[^>]+>", string.Empty);
+            // after processing spans, remove any remaining HTML tags, then decode the text (handle encoded HTML)
+            var cleaned = WebUtility.HtmlDecode(Regex.Replace(curr, @"<[^>]+>", string.Empty));
 
-            // convert newlines and escape RTF special chars and unicode
+            // convert newlines and escape unicode (the RTF special chars were escaped in HtmlToRtf)
             cleaned = ConvertHtmlTextToRtf(cleaned);
 
             return cleaned;
@@ -258,7 +259,8 @@ namespace Al_Bratanor_Nashr.Helpers.Classes
             var sb = new StringBuilder();
             foreach (var ch in text)
             {
-                // keep backslash and braces as they are (RTF control words from span processing)
+                // keep backslash and braces as they are (RTF control words and groups from span
+                // processing, and the text's own, escaped in HtmlToRtf)
                 if (ch == '\\' || ch == '{' || ch == '}')
                 {
                     sb.Append(ch);

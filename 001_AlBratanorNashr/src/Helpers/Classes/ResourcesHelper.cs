@@ -8,7 +8,7 @@ namespace Al_Bratanor_Nashr.Helpers.Classes
             {
                 // Copy the PDF file into the cache
 
-                Stream fileStream = await FileSystem.Current.OpenAppPackageFileAsync(fileName); // Load the PDF file from resources
+                using Stream fileStream = await FileSystem.Current.OpenAppPackageFileAsync(fileName); // Load the PDF file from resources
                 string tempFile = Path.Combine(FileSystem.Current.CacheDirectory, fileName);
 
                 using (FileStream outputStream = File.Create(tempFile))

@@ -25,8 +25,8 @@ namespace Al_Bratanor_Nashr.Helpers.Classes
 
         public static NasherRectangle KeepInScreen(double windowX, double windowY, double windowHeight, double windowWidth)
         {
-            var scrHeight = GetScreenWidth();
-            var scrWidth = GetScreenHeight();
+            var scrHeight = DeviceDisplay.Current.MainDisplayInfo.Width;
+            var scrWidth = DeviceDisplay.Current.MainDisplayInfo.Height;
 
             var X = windowX;
             var Y = windowY;
