@@ -137,7 +137,7 @@ class Program
         }
         catch (System.ComponentModel.Win32Exception)
         {
-            // The elevation was declined
+            // The elevation was declined, or no prompt for it could be shown
             Console.WriteLine($"Error: {APP_NAME} needs administrator rights to install.");
         }
         Environment.Exit(0); // Cleanly exit the non-admin process
