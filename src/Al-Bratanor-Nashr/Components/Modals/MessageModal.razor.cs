@@ -15,7 +15,7 @@ namespace Al_Bratanor_Nashr.Components.Modals
         [Inject]
         private IStringLocalizer<NasherResources> Locale { get; set; } = null!;
         [Parameter]
-        public string? ModelId { get; set; } = "Message";
+        public string? ModalId { get; set; } = "Message";
         [Parameter]
         public string? Title { get; set; }
         [Parameter]
@@ -23,9 +23,9 @@ namespace Al_Bratanor_Nashr.Components.Modals
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            builder.OpenComponent<BaseModelComponent>(0);
+            builder.OpenComponent<BaseModalComponent>(0);
             builder.AddComponentParameter(1, "Title", Title);
-            builder.AddComponentParameter(2, "Id", ModelId);
+            builder.AddComponentParameter(2, "Id", ModalId);
             builder.AddAttribute(3, "Body", (RenderFragment)(body =>
             {
                 body.AddContent(4, new MarkupString(Text ?? ""));

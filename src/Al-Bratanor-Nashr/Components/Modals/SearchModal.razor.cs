@@ -31,7 +31,7 @@ namespace Al_Bratanor_Nashr.Components.Modals
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            builder.OpenComponent<BaseModelComponent>(0);
+            builder.OpenComponent<BaseModalComponent>(0);
             builder.AddComponentParameter(1, "Title", Locale["Search"].Value);
             builder.AddComponentParameter(2, "Id", "Search");
             builder.AddComponentParameter(3, "NoPadding", true);

@@ -42,7 +42,7 @@ namespace Al_Bratanor_Nashr.Components.Modals
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            builder.OpenComponent<BaseModelComponent>(0);
+            builder.OpenComponent<BaseModalComponent>(0);
             builder.AddComponentParameter(1, "Title", Locale["SelectCopyRange"].Value);
             builder.AddComponentParameter(2, "Id", "SelectCopyRange");
             builder.AddAttribute(3, "Body", (RenderFragment)(body =>

@@ -28,7 +28,7 @@ public class SelectThomnCopyRangeModal : ComponentBase
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        builder.OpenComponent<BaseModelComponent>(0);
+        builder.OpenComponent<BaseModalComponent>(0);
         builder.AddComponentParameter(1, "Title", (string)Locale["SelectThomnCopyRange"]);
         builder.AddComponentParameter(2, "Id", "SelectThomnCopyRange");
         builder.AddAttribute(3, "Body", (RenderFragment)(body =>

@@ -10,7 +10,7 @@ using Microsoft.JSInterop;
 namespace Al_Bratanor_Nashr.Components.Modals {
     public class SuraListModal : ComponentBase {
         protected override void BuildRenderTree(RenderTreeBuilder builder) {
-            builder.OpenComponent<BaseModelComponent>(0);
+            builder.OpenComponent<BaseModalComponent>(0);
             builder.AddComponentParameter(1, "Title", (string)Locale["Index"]);
             builder.AddComponentParameter(2, "Id", "SuraList");
             builder.AddComponentParameter(3, "IsGrid", IsGrid);

@@ -152,7 +152,7 @@ namespace Al_Bratanor_Nashr.Components.Pages
             builder.OpenComponent<MessageModal>(5);
             builder.AddComponentParameter(6, "Title", Locale["SuccessfulOperation"].Value);
             builder.AddComponentParameter(7, "Text", Locale["CopySuccess"].Value);
-            builder.AddComponentParameter(8, "ModelId", "CopySuccess");
+            builder.AddComponentParameter(8, "ModalId", "CopySuccess");
             builder.CloseComponent();
             builder.AddMarkupContent(9, "\r\n    ");
 

@@ -6,7 +6,7 @@ using Microsoft.Extensions.Localization;
 
 namespace Al_Bratanor_Nashr.Components.Modals
 {
-    public class BaseModelComponent : ComponentBase
+    public class BaseModalComponent : ComponentBase
     {
         [Inject]
         private IStringLocalizer<NasherResources> Locale { get; set; } = null!;
