@@ -13,10 +13,10 @@ public partial class App : Application
     {
         MainWindow.Page = new MainPage();
 
-        double scale = Helpers.Classes.ScaleHelper.CalculateScale(900);
+        double scale = Helpers.Classes.ScaleHelper.CalculateScale(Data.Constants.ViewConstants.QURAN_PAGE_HEIGHT);
 
-        MainWindow.Width = 612 * scale;
-        MainWindow.Height = 900 * scale;
+        MainWindow.Width = Data.Constants.ViewConstants.QURAN_PAGE_WIDTH * scale;
+        MainWindow.Height = Data.Constants.ViewConstants.QURAN_PAGE_HEIGHT * scale;
 
         var offset = Helpers.Classes.ScaleHelper.GetScreenCenterOffset(MainWindow.Width, MainWindow.Height);
         MainWindow.X = offset.X;

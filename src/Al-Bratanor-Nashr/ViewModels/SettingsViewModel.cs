@@ -4,6 +4,7 @@
  * other two, and turning either of the others on clears HasQal, so HasQal is never true alongside
  * them. HasBasmala and HasIsteaza can both be true.
  */
+using Al_Bratanor_Nashr.Data.Constants;
 using Al_Bratanor_Nashr.Data.Enums;
 using Microsoft.Maui.Graphics;
 
@@ -59,7 +60,7 @@ namespace Al_Bratanor_Nashr.ViewModels
         }
         public string OS { get; set; } = "WINDOWS";
         public string FontSuffix { get; set; } = "";
-        public string Language { get; set; } = "ar-SA";
+        public string Language { get; set; } = ViewConstants.DEFAULT_LANGUAGE;
         /// <summary>
         /// Both font sizes are nullable, so null is accepted in place of the default 18.
         /// </summary>

@@ -3,6 +3,7 @@ using System.Linq.Expressions;
 using System.Threading.Tasks;
 using Al_Bratanor_Nashr.Components.Modals;
 using Al_Bratanor_Nashr.Data;
+using Al_Bratanor_Nashr.Data.Constants;
 using Al_Bratanor_Nashr.Data.Models;
 using Al_Bratanor_Nashr.Helpers.Classes;
 using Al_Bratanor_Nashr.Helpers.Interfaces;
@@ -50,17 +51,17 @@ namespace Al_Bratanor_Nashr.Components.Pages
             _app = this;
         }
 
-        private bool FontsLoaded { get; set; } = new bool();
+        private bool FontsLoaded { get; set; }
 
-        private bool FontsInstalled { get; set; } = new bool();
+        private bool FontsInstalled { get; set; }
 
-        private double Progress { get; set; } = new double();
+        private double Progress { get; set; }
 
         private string JuzText { get; set; }
 
         private string SuraText { get; set; }
 
-        private string QuranPagetext { get; set; }
+        private string QuranPageText { get; set; }
 
         private string CurrentPage { get => PageNumberCalculator.CurrentPage; set => PageNumberCalculator.CurrentPage = value; }
 
@@ -112,21 +113,21 @@ namespace Al_Bratanor_Nashr.Components.Pages
         {
             if (Context is not null)
             {
-                var CurrentPageNumber = PageNumberCalculator.CalculatePageNumber(newPageNumber);
-                CurrentPage = CurrentPageNumber.ToString();
-                var QuranPage = Context.QuranPages.FindOne(c => c.Id == CurrentPageNumber);
-                if (QuranPage != null)
+                var currentPageNumber = PageNumberCalculator.CalculatePageNumber(newPageNumber);
+                CurrentPage = currentPageNumber.ToString();
+                var quranPage = Context.QuranPages.FindOne(c => c.Id == currentPageNumber);
+                if (quranPage != null)
                 {
-                    var Sura = Context.Suras.FindOne(c => c.Id == QuranPage.SuraId);
-                    QuranPagetext = QuranPage.Text;
+                    var sura = Context.Suras.FindOne(c => c.Id == quranPage.SuraId);
+                    QuranPageText = quranPage.Text;
                     if (ayaToHighLight != null)
                     {
-                        QuranPagetext = QuranPagetext.Replace($"<a id=\"a{suraToHighLight}_{ayaToHighLight}\">", $"<a id=\"a{suraToHighLight}_{ayaToHighLight}\" class=\"aya_highlighted\">");
+                        QuranPageText = QuranPageText.Replace($"<a id=\"a{suraToHighLight}_{ayaToHighLight}\">", $"<a id=\"a{suraToHighLight}_{ayaToHighLight}\" class=\"aya_highlighted\">");
 
                     }
-                    JuzText = CurrentPageNumber > 2 ? QuranPage.JuzUnicode : "";
-                    SuraText = CurrentPageNumber > 2 ? QuranPage.SuraUnicode : "";
-                    CurrentSura = Sura;
+                    JuzText = currentPageNumber > 2 ? quranPage.JuzUnicode : "";
+                    SuraText = currentPageNumber > 2 ? quranPage.SuraUnicode : "";
+                    CurrentSura = sura;
                     StateHasChanged();
                 }
             }
@@ -204,7 +205,7 @@ namespace Al_Bratanor_Nashr.Components.Pages
                 builder.AddComponentParameter(57, "Reload", (Action)(() => StateHasChanged()));
                 builder.CloseComponent();
 
-                if (string.IsNullOrEmpty(QuranPagetext))
+                if (string.IsNullOrEmpty(QuranPageText))
                 {
                     builder.OpenElement(58, "p");
                     builder.OpenElement(59, "em");
@@ -241,7 +242,7 @@ namespace Al_Bratanor_Nashr.Components.Pages
                     builder.AddMarkupContent(80, "\r\n                                ");
                     builder.OpenElement(81, "span");
                     builder.AddAttribute(82, "class", "quran_font quran_font_" + CurrentPage);
-                    builder.AddContent(83, new MarkupString(QuranPagetext));
+                    builder.AddContent(83, new MarkupString(QuranPageText));
                     builder.CloseElement();
                     builder.CloseElement();
                     builder.CloseElement();
@@ -266,7 +267,7 @@ namespace Al_Bratanor_Nashr.Components.Pages
                     builder.AddComponentParameter(97, "class", "pagination-text");
                     builder.AddComponentParameter(98, "readonly", "true");
                     builder.AddComponentParameter(99, "Value", CurrentCulture);
-                    builder.AddComponentParameter(100, "ValueChanged", EventCallback.Factory.Create<string>(this, (Action<string>)(value => CurrentCulture = value)));
+                    builder.AddComponentParameter(100, "ValueChanged", EventCallback.Factory.Create<string>(this, value => CurrentCulture = value));
                     builder.AddComponentParameter(101, "ValueExpression", (Expression<Func<string>>)(() => CurrentCulture));
                     builder.CloseComponent();
                     builder.AddMarkupContent(102, gap);
@@ -293,8 +294,8 @@ namespace Al_Bratanor_Nashr.Components.Pages
                     builder.OpenComponent<InputText>(127);
                     builder.AddComponentParameter(128, "autocomplete", "off");
                     builder.AddComponentParameter(129, "MaxLength", "3");
-                    builder.AddComponentParameter(130, "min", (short)1);
-                    builder.AddComponentParameter(131, "max", (short)612);
+                    builder.AddComponentParameter(130, "min", ViewConstants.FIRST_QURAN_PAGE);
+                    builder.AddComponentParameter(131, "max", ViewConstants.LAST_QURAN_PAGE);
                     builder.AddComponentParameter(132, "type", "text");
                     builder.AddComponentParameter(133, "class", "pagination-text");
                     builder.AddComponentParameter(134, "Value", CurrentPage);
@@ -373,28 +374,28 @@ namespace Al_Bratanor_Nashr.Components.Pages
         [JSInvokable]
         public static void LoadFirstPage()
         {
-            _app.LoadPage(((short)1).ToString());
+            _app.LoadPage(ViewConstants.FIRST_QURAN_PAGE.ToString());
         }
 
 
         [JSInvokable]
         public static void LoadLastPage()
         {
-            _app.LoadPage(((short)612).ToString());
+            _app.LoadPage(ViewConstants.LAST_QURAN_PAGE.ToString());
         }
 
         [JSInvokable]
         public static void LoadNextPage()
         {
-            var CurrentPageNumber = PageNumberCalculator.CalculatePageNumber(PageNumberCalculator.CurrentPage);
-            _app.LoadPage((CurrentPageNumber + 1).ToString());
+            var currentPageNumber = PageNumberCalculator.CalculatePageNumber(PageNumberCalculator.CurrentPage);
+            _app.LoadPage((currentPageNumber + 1).ToString());
         }
 
         [JSInvokable]
         public static void LoadPrevPage()
         {
-            var CurrentPageNumber = PageNumberCalculator.CalculatePageNumber(PageNumberCalculator.CurrentPage);
-            _app.LoadPage((CurrentPageNumber - 1).ToString());
+            var currentPageNumber = PageNumberCalculator.CalculatePageNumber(PageNumberCalculator.CurrentPage);
+            _app.LoadPage((currentPageNumber - 1).ToString());
         }
 
         [JSInvokable]

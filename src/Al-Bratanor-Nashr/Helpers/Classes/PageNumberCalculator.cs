@@ -1,3 +1,5 @@
+using Al_Bratanor_Nashr.Data.Constants;
+
 namespace Al_Bratanor_Nashr.Helpers.Classes
 {
     internal class PageNumberCalculator
@@ -5,25 +7,25 @@ namespace Al_Bratanor_Nashr.Helpers.Classes
         public static string CurrentPage { get; set; } = "1";
         public static int CalculatePageNumber(int pageNumber)
         {
-            if (pageNumber < 1)
+            if (pageNumber < ViewConstants.FIRST_QURAN_PAGE)
             {
-                return 1;
+                return ViewConstants.FIRST_QURAN_PAGE;
             }
 
-            if (pageNumber > 612)
+            if (pageNumber > ViewConstants.LAST_QURAN_PAGE)
             {
-                return 612;
+                return ViewConstants.LAST_QURAN_PAGE;
             }
             return pageNumber;
         }
 
         public static int CalculatePageNumber(string pageNumber)
         {
-            if (string.IsNullOrEmpty(pageNumber) || !int.TryParse(pageNumber, out int nPageNumber))
+            if (string.IsNullOrEmpty(pageNumber) || !int.TryParse(pageNumber, out int parsedPageNumber))
             {
-                return 1;
+                return ViewConstants.FIRST_QURAN_PAGE;
             }
-            return CalculatePageNumber(nPageNumber);
+            return CalculatePageNumber(parsedPageNumber);
         }
     }
 }

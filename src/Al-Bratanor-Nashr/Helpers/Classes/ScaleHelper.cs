@@ -1,3 +1,4 @@
+using Al_Bratanor_Nashr.Data.Constants;
 using Al_Bratanor_Nashr.ViewModels;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Graphics;
@@ -13,7 +14,7 @@ namespace Al_Bratanor_Nashr.Helpers.Classes
             if (!(height > 0))
                 return 1.0;
 
-            return GetScreenHeight() * 0.90 / height;
+            return GetScreenHeight() * ViewConstants.APP_ORIGINAL_SCALE / height;
         }
 
         public static Point GetScreenCenterOffset(double width, double height)
@@ -25,29 +26,29 @@ namespace Al_Bratanor_Nashr.Helpers.Classes
 
         public static NasherRectangle KeepInScreen(double windowX, double windowY, double windowHeight, double windowWidth)
         {
-            var scrHeight = DeviceDisplay.Current.MainDisplayInfo.Width;
-            var scrWidth = DeviceDisplay.Current.MainDisplayInfo.Height;
+            var screenWidth = DeviceDisplay.Current.MainDisplayInfo.Width;
+            var screenHeight = DeviceDisplay.Current.MainDisplayInfo.Height;
 
-            var X = windowX;
-            var Y = windowY;
+            var x = windowX;
+            var y = windowY;
             if (windowX < 0)
-                X = 0;
+                x = 0;
             if (windowY < 0)
-                Y = 0;
+                y = 0;
 
-            if (windowX + windowWidth > scrHeight)
-                X = scrHeight - windowWidth;
+            if (windowX + windowWidth > screenWidth)
+                x = screenWidth - windowWidth;
 
-            if (windowY + windowHeight > scrWidth)
-                Y = scrWidth - windowHeight;
+            if (windowY + windowHeight > screenHeight)
+                y = screenHeight - windowHeight;
 
 
             return new NasherRectangle
             {
-                Width = DenistyCompansation(windowWidth),
-                Height = DenistyCompansation(windowHeight),
-                Y = DenistyCompansation(Y),
-                X = DenistyCompansation(X),
+                Width = DensityCompensation(windowWidth),
+                Height = DensityCompensation(windowHeight),
+                Y = DensityCompensation(y),
+                X = DensityCompensation(x),
             };
         }
 
@@ -55,9 +56,9 @@ namespace Al_Bratanor_Nashr.Helpers.Classes
 
         public static double GetScreenWidth() => GetScreenDimension(DeviceDisplay.Current.MainDisplayInfo.Width);
 
-        public static double GetScreenDimension(double input) => DenistyCompansation(input);
+        public static double GetScreenDimension(double input) => DensityCompensation(input);
 
-        public static double DenistyCompansation(double value) => value /
+        public static double DensityCompensation(double value) => value /
                                                                   DeviceDisplay.Current.MainDisplayInfo.Density;
     }
 }

@@ -1,3 +1,4 @@
+using Al_Bratanor_Nashr.Data.Constants;
 using Al_Bratanor_Nashr.ViewModels;
 using Microsoft.Maui.Storage;
 using Newtonsoft.Json;
@@ -9,12 +10,12 @@ public static class SettingsHelper
     public static SettingsViewModel? Settings { get; set; }
     public static void LoadSettings()
     {
-        Settings = GetSetting("Settings", new SettingsViewModel());
+        Settings = GetSetting(StorageKeys.Settings, new SettingsViewModel());
     }
 
     public static void SaveSettings()
     {
-        SetSetting("Settings", Settings);
+        SetSetting(StorageKeys.Settings, Settings);
     }
 
     public static string? GetSetting(string name, string defaultValue)
