@@ -24,7 +24,7 @@ namespace Al_Bratanor_Nashr.Components.Modals
         public Action<long, long, long>? GoToPageAction { get; set; }
 
         private List<Aya>? SearchResults { get; set; } = null;
-        private long i = 1;
+        private long rowNumber = 1;
         private string? SearchWord { get; set; }
         private long AyaCount { get; set; } = 0;
         private long SuraCount { get; set; } = 0;
@@ -85,7 +85,7 @@ namespace Al_Bratanor_Nashr.Components.Modals
 
                 if (SearchResults != null && SearchResults.Count > 0)
                 {
-                    i = 1;
+                    rowNumber = 1;
                     body.OpenElement(39, "table");
                     body.AddAttribute(40, "class", "table table-responsive table-bordered searchtable");
                     body.AddAttribute(41, "style", "border-color:#CFC3B4;");
@@ -115,7 +115,7 @@ namespace Al_Bratanor_Nashr.Components.Modals
                         body.AddAttribute(56, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => GoToPage(aya.PageNumber, aya.SuraId, aya.AyaNumber)));
 
                         body.OpenElement(57, "td");
-                        body.AddContent(58, i++);
+                        body.AddContent(58, rowNumber++);
                         body.CloseElement();
                         body.AddMarkupContent(59, "\r\n                                    ");
 
@@ -147,11 +147,11 @@ namespace Al_Bratanor_Nashr.Components.Modals
             builder.CloseComponent();
         }
 
-        private void Search(string SearchWord)
+        private void Search(string searchWord)
         {
-            if (!string.IsNullOrEmpty(SearchWord) && SearchWord.Length > 2)
+            if (!string.IsNullOrEmpty(searchWord) && searchWord.Length > 2)
             {
-                SearchResults = NasherContext.Ayas.Find((Expression<Func<Aya, bool>>)(c => c.SearchText.Contains(SearchWord))).ToList()!;
+                SearchResults = NasherContext.Ayas.Find(c => c.SearchText.Contains(searchWord)).ToList();
 
                 AyaCount = SearchResults.Count;
 

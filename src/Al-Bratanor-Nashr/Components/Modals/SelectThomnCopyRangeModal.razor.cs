@@ -92,10 +92,10 @@ public class SelectThomnCopyRangeModal : ComponentBase
 
     protected override void OnParametersSet()
     {
-        if (long.TryParse(CurrentPage, out long ci))
+        if (long.TryParse(CurrentPage, out long pageNumber))
         {
-            QuranPage cp = NasherContext.QuranPages.FindOne(c => c.Id == ci);
-            SelectedThomn = cp?.ThomnNumber ?? 1;
+            QuranPage page = NasherContext.QuranPages.FindOne(c => c.Id == pageNumber);
+            SelectedThomn = page?.ThomnNumber ?? 1;
         }
         else
         {
@@ -104,7 +104,7 @@ public class SelectThomnCopyRangeModal : ComponentBase
         StateHasChanged();
     }
 
-    private void CurrentSuraChanged(long id)
+    private void CurrentThomnChanged(long id)
     {
         SelectedThomn = id;
         StateHasChanged();
@@ -114,7 +114,7 @@ public class SelectThomnCopyRangeModal : ComponentBase
         if (SelectedThomn != null)
         {
             SettingsHelper.LoadSettings();
-            await QuranCopyHelper.ThomnToClipboard(JS, (long)SelectedThomn);
+            await QuranCopyHelper.ThomnToClipboard(JS, SelectedThomn.Value);
         }
         await JS.InvokeVoidAsync("hideBootStrapModal", "#SelectThomnCopyRange");
     }
@@ -122,12 +122,12 @@ public class SelectThomnCopyRangeModal : ComponentBase
     {
         ThomnNumber--;
         long Juz = (ThomnNumber / 16) + 1;
-        long ThomnNber = (ThomnNumber % 8) + 1;
-        long RobNumber = (ThomnNber + 1) / 2;
+        long ThomnInHezb = (ThomnNumber % 8) + 1;
+        long RobNumber = (ThomnInHezb + 1) / 2;
         long Hezb = (ThomnNumber % 16) < 8 ? 1 : 2;
         return $"{Locale["JuzNumberName", Locale["Number_" + Juz]]} " +
              $"{Locale["HezbNumberName", Locale["Number_" + Hezb]]} " +
              $"{Locale["RobNumberName", Locale["Number_" + RobNumber]]} " +
-             $"{Locale["ThomnNumberName", Locale["Number_" + ThomnNber]]}";
+             $"{Locale["ThomnNumberName", Locale["Number_" + ThomnInHezb]]}";
     }
 }
