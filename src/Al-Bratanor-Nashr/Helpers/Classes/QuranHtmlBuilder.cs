@@ -12,40 +12,40 @@ namespace Al_Bratanor_Nashr.Helpers.Classes
 {
     public class QuranHtmlBuilder:IQuranHtmlBuilder
     {
-        private IHtmlHelper _HTMlHelper;
+        private IHtmlHelper _HtmlHelper;
         private NasherContext QuranContext;
 
         public QuranHtmlBuilder(IHtmlHelper HtmlHelper,NasherContext Context)
         {
-            _HTMlHelper = HtmlHelper;
+            _HtmlHelper = HtmlHelper;
             QuranContext = Context;
         }
 
         public string Build(QuranCopyViewModel quranCopyViewModel, SettingsViewModel settings)
         {
            
-            var brackets1 = string.Empty;
-            var brackets2 = string.Empty;
-            var chapters = string.Empty;
-            var attribute = string.Empty;
+            var openingBracket = string.Empty;
+            var closingBracket = string.Empty;
+            var openings = string.Empty;
+            var attribution = string.Empty;
           var qal= settings.HasQal? $"<span style=\"font-family:Bratanor_EM;font-size:{settings.FontSize}pt;color:{settings.FontColor}\">قَالَ تَعَالَى</span>: ":"";
-            var suraAyaRahNo = settings.AttributionType == "innewline" ?"<br/>" : string.Empty;
+            var attributionLineBreak = settings.AttributionType == "innewline" ?"<br/>" : string.Empty;
             if (settings.HasBrackets == true && int.TryParse(settings.Brackets, out var bracketFrom))
             {
-                brackets1 = $"<span style=\"font-family:Bratanor_EM;font-size:{settings.FontSize}pt;color:{settings.BracketsColor}\">&#{bracketFrom};</span>";
-                brackets2 = $"<span style=\"font-family:Bratanor_EM;font-size:{settings.FontSize}pt;color:{settings.BracketsColor}\">&#{bracketFrom - 1};</span>";
+                openingBracket = $"<span style=\"font-family:Bratanor_EM;font-size:{settings.FontSize}pt;color:{settings.BracketsColor}\">&#{bracketFrom};</span>";
+                closingBracket = $"<span style=\"font-family:Bratanor_EM;font-size:{settings.FontSize}pt;color:{settings.BracketsColor}\">&#{bracketFrom - 1};</span>";
             }
             if (settings.HasIsteaza == true)
             {
-                chapters += $"<span lang=\"AR-SA\" dir=\"RTL\" style=\"font-family:Bratanor_EM;font-size:{settings.FontSize}pt;color:{settings.FontColor}\">أَعُوذُ بِاللَّهِ مِنَ اَ۬لشَّيْطَٰنِ اِ۬لرَّجِيمِ</span><br/>";
+                openings += $"<span lang=\"AR-SA\" dir=\"RTL\" style=\"font-family:Bratanor_EM;font-size:{settings.FontSize}pt;color:{settings.FontColor}\">أَعُوذُ بِاللَّهِ مِنَ اَ۬لشَّيْطَٰنِ اِ۬لرَّجِيمِ</span><br/>";
             }
             if (settings.HasBasmala == true)
             {
-                chapters += $"<span lang=\"AR-SA\" dir=\"RTL\" style=\"font-family:Bratanor_EM;font-size:{settings.FontSize}pt;color:{settings.FontColor}\">بِسْ‍مِ اِ۬للَّهِ اِ۬لرَّحْمَٰنِ اِ۬لرَّحِي‍مِ</span><br/>";
+                openings += $"<span lang=\"AR-SA\" dir=\"RTL\" style=\"font-family:Bratanor_EM;font-size:{settings.FontSize}pt;color:{settings.FontColor}\">بِسْ‍مِ اِ۬للَّهِ اِ۬لرَّحْمَٰنِ اِ۬لرَّحِي‍مِ</span><br/>";
             }
             if (settings.AttributionType != "none")
             {
-                attribute = $"{suraAyaRahNo}" +
+                attribution = $"{attributionLineBreak}" +
                     $"<span lang=\"AR-SA\" dir=\"RTL\" style=\"font-family:'{settings.AttributionFont}';font-size:{settings.AttributionFontSize}pt;color:{settings.AttributionColor};\">[{quranCopyViewModel.MinSuraName}: </span>" +
                     $"<span lang=\"EN-US\" dir=\"LTR\" style=\"font-family:'{settings.AttributionFont}';font-size:{settings.AttributionFontSize}pt;color:{settings.AttributionColor};\">{quranCopyViewModel.MinSuraMinAyanum} – </span>" +
                               (string.IsNullOrEmpty(quranCopyViewModel.MaxSuraName) ?
@@ -54,22 +54,20 @@ namespace Al_Bratanor_Nashr.Helpers.Classes
                     $"<span lang=\"EN-US\" dir=\"LTR\" style=\"font-family:'{settings.AttributionFont}';font-size:{settings.AttributionFontSize}pt;color:{settings.AttributionColor};\">{quranCopyViewModel.MaxSuraMaxAyanum}</span>") +
                     $"<span lang=\"AR-SA\" dir=\"RTL\" style=\"font-family:'{settings.AttributionFont}';font-size:{settings.AttributionFontSize}pt;color:{settings.AttributionColor};\">]</span>";
             }
-            string HTMLSting = $"<p lang=\"AR-SA\" dir=\"RTL\">{chapters}{qal}{brackets1}{quranCopyViewModel.Copy}{brackets2} {attribute}</p>";
-
-            return HTMLSting;
+            return $"<p lang=\"AR-SA\" dir=\"RTL\">{openings}{qal}{openingBracket}{quranCopyViewModel.Copy}{closingBracket} {attribution}</p>";
 
         }
 
         public void Clean(HtmlNode html, SettingsViewModel settings)
         {
-            _HTMlHelper.RemoveElementBySelector(html, ".//br");
-            _HTMlHelper.RemoveElementBySelector(html, ".//*[@class='thomnImage']");
-            _HTMlHelper.RemoveElementBySelector(html, ".//*[@class='suratitle']");
-            _HTMlHelper.ReplaceElementBySelector(html, ".//*[@class='besm']", "<br />");
+            _HtmlHelper.RemoveElementBySelector(html, ".//br");
+            _HtmlHelper.RemoveElementBySelector(html, ".//*[@class='thomnImage']");
+            _HtmlHelper.RemoveElementBySelector(html, ".//*[@class='suratitle']");
+            _HtmlHelper.ReplaceElementBySelector(html, ".//*[@class='besm']", "<br />");
             if (settings.CopyApplicationType == CopyApplicationType.Word)
             {
-                _HTMlHelper.UpdateElementBySelector(html, ".//*[@class='sajda']", node => node.SetAttributeValue("style", "color:" + settings.SajdaColor));
-                _HTMlHelper.UpdateElementBySelector(html, ".//*[@class='star']", node => node.SetAttributeValue("style", "color:" + settings.StarColor));
+                _HtmlHelper.UpdateElementBySelector(html, ".//*[@class='sajda']", node => node.SetAttributeValue("style", "color:" + settings.SajdaColor));
+                _HtmlHelper.UpdateElementBySelector(html, ".//*[@class='star']", node => node.SetAttributeValue("style", "color:" + settings.StarColor));
             }
             if (html.ChildNodes.Count > 0)
             {
@@ -82,14 +80,14 @@ namespace Al_Bratanor_Nashr.Helpers.Classes
 
         public QuranCopyViewModel GetSuraRange(long SuraId, long StartAya, long EndAya)
         {
-            var Ayas = QuranContext.Ayas.Find(c => c.SuraId == SuraId && c.AyaNumber >= StartAya && c.AyaNumber <= EndAya).OrderBy(c => c.AyaNumber).ToList();
-            return ParseByAya(Ayas);
+            var ayas = QuranContext.Ayas.Find(c => c.SuraId == SuraId && c.AyaNumber >= StartAya && c.AyaNumber <= EndAya).OrderBy(c => c.AyaNumber).ToList();
+            return ParseByAya(ayas);
         }
 
         public QuranCopyViewModel GetThomn(long ThomnNumber)
         {
-            var Ayas = QuranContext.Ayas.Find(c => c.ThomnNumber == ThomnNumber).OrderBy(c => c.Id).ToList();
-            return ParseByAya(Ayas);
+            var ayas = QuranContext.Ayas.Find(c => c.ThomnNumber == ThomnNumber).OrderBy(c => c.Id).ToList();
+            return ParseByAya(ayas);
         }
 
         public QuranCopyViewModel ParseByAya(List<Aya> ayas)
@@ -98,71 +96,71 @@ namespace Al_Bratanor_Nashr.Helpers.Classes
             var settings = SettingsHelper.Settings ?? new SettingsViewModel();
 
             StringBuilder entityString = new StringBuilder();
-            long PageNumber = 0;
+            long pageNumber = 0;
             var quranCopyViewModel = new QuranCopyViewModel
             {
                 MinSuraNum = ayas?.Min(c => c.SuraId),
                 MaxSuraNum = ayas?.Max(c => c.SuraId)
             };
-            var MinSura = QuranContext.Suras.FindOne(c => c.Id == quranCopyViewModel.MinSuraNum);
-            quranCopyViewModel.MinSuraName = MinSura?.Name;
+            var minSura = QuranContext.Suras.FindOne(c => c.Id == quranCopyViewModel.MinSuraNum);
+            quranCopyViewModel.MinSuraName = minSura?.Name;
             quranCopyViewModel.MinSuraMinAyanum = ayas?.Where(c => c.SuraId == quranCopyViewModel.MinSuraNum).Min(c => c.AyaNumber);
-            Sura? MaxSura = null;
+            Sura? maxSura = null;
             if (quranCopyViewModel.MaxSuraNum != quranCopyViewModel.MinSuraNum)
             {
-                MaxSura = QuranContext.Suras.FindOne(c => c.Id == quranCopyViewModel.MaxSuraNum);
+                maxSura = QuranContext.Suras.FindOne(c => c.Id == quranCopyViewModel.MaxSuraNum);
                 quranCopyViewModel.MaxSuraMaxAyanum = ayas?.Where(c => c.SuraId == quranCopyViewModel.MaxSuraNum)?.Max(c => c.AyaNumber);
-                quranCopyViewModel.MaxSuraName = MaxSura?.Name;
+                quranCopyViewModel.MaxSuraName = maxSura?.Name;
             }
             else
             {
                 quranCopyViewModel.MinSuraMaxAyanum = ayas?.Where(c => c.SuraId == quranCopyViewModel.MinSuraNum).Max(c => c.AyaNumber);
             }
-            long? LastSura = 0;
+            long? lastSura = 0;
             foreach (var ayaitem in ayas)
             {
 
-                if (ayaitem.AyaNumber > 1 && LastSura == 0)
+                if (ayaitem.AyaNumber > 1 && lastSura == 0)
                 {
-                    LastSura = ayaitem.SuraId;
+                    lastSura = ayaitem.SuraId;
                 }
                 if (settings?.CopyType == CopyType.Fontface)
                 {
-                    if (ayaitem.PageNumber > PageNumber)
+                    if (ayaitem.PageNumber > pageNumber)
                     {
-                        if (PageNumber > 0)
+                        if (pageNumber > 0)
                         {
                             entityString.Append("</span>");
                         }
-                        PageNumber = ayaitem.PageNumber;
-                        entityString.Append($"<span style=\"font-family:LQF_P{PageNumber.ToString().PadLeft(3, '0')}_QN{settings?.FontSuffix};\">");
+                        pageNumber = ayaitem.PageNumber;
+                        entityString.Append($"<span style=\"font-family:LQF_P{pageNumber.ToString().PadLeft(3, '0')}_QN{settings?.FontSuffix};\">");
                     }
-                    if (ayaitem.AyaNumber == 1 && ayaitem.SuraId != LastSura)
+                    if (ayaitem.AyaNumber == 1 && ayaitem.SuraId != lastSura)
                     {
-                        if (LastSura > 0)
+                        if (lastSura > 0)
                         {
-                            entityString.Append($"<span class=\"besm\"></span>");
+                            entityString.Append("<span class=\"besm\"></span>");
                         }
-                        LastSura = ayaitem.SuraId;
+                        lastSura = ayaitem.SuraId;
                     }
                     entityString.Append(ayaitem.Text + " ");
                 }
                 else
                 {
-                    if (ayaitem.AyaNumber == 1 && ayaitem.SuraId != LastSura)
+                    if (ayaitem.AyaNumber == 1 && ayaitem.SuraId != lastSura)
                     {
-                        if (LastSura > 0)
+                        if (lastSura > 0)
                         {
-                            entityString.Append($"<span class=\"besm\"></span>");
+                            entityString.Append("<span class=\"besm\"></span>");
                         }
-                        LastSura = ayaitem.SuraId;
+                        lastSura = ayaitem.SuraId;
                     }
                     entityString.Append(ayaitem.OthmaniText + " ");
                 }
             }
             if (settings?.CopyType == CopyType.Fontface)
             {
-                entityString.Append($"</span>");
+                entityString.Append("</span>");
             }
             quranCopyViewModel.Copy = entityString.ToString();
             return quranCopyViewModel;
@@ -178,15 +176,15 @@ namespace Al_Bratanor_Nashr.Helpers.Classes
             {
                 quranCopyViewModel.MinSuraNum = words.Min(c => c.SuraNum);
                 quranCopyViewModel.MaxSuraNum = words.Max(c => c.SuraNum);
-                var MinSura = QuranContext.Suras.FindOne(c => c.Id == quranCopyViewModel.MinSuraNum);
-                quranCopyViewModel.MinSuraName = MinSura?.Name;
+                var minSura = QuranContext.Suras.FindOne(c => c.Id == quranCopyViewModel.MinSuraNum);
+                quranCopyViewModel.MinSuraName = minSura?.Name;
                 quranCopyViewModel.MinSuraMinAyanum = words.Where(c => c.SuraNum == quranCopyViewModel.MinSuraNum).Min(c => c.AyaNum_MD1);
-                Sura? MaxSura = null;
+                Sura? maxSura = null;
                 if (quranCopyViewModel.MaxSuraNum != quranCopyViewModel.MinSuraNum)
                 {
-                    MaxSura = QuranContext.Suras.FindOne(c => c.Id == quranCopyViewModel.MaxSuraNum);
+                    maxSura = QuranContext.Suras.FindOne(c => c.Id == quranCopyViewModel.MaxSuraNum);
                     quranCopyViewModel.MaxSuraMaxAyanum = words.Where(c => c.SuraNum == quranCopyViewModel.MaxSuraNum)?.Max(c => c.AyaNum_MD1);
-                    quranCopyViewModel.MaxSuraName = MaxSura?.Name;
+                    quranCopyViewModel.MaxSuraName = maxSura?.Name;
                 }
                 else
                 {
