@@ -8,8 +8,8 @@ public class NasherContext : IDisposable
     private readonly LiteDatabase _db;
     public NasherContext()
     {
-        var DbPath = Path.Combine(FileSystem.AppDataDirectory, "qurandb.db");
-        _db = new LiteDatabase(DbPath);
+        var dbPath = Path.Combine(FileSystem.AppDataDirectory, "qurandb.db");
+        _db = new LiteDatabase(dbPath);
     }
 
     public virtual ILiteCollection<Sura> Suras => _db.GetCollection<Sura>("Suras");

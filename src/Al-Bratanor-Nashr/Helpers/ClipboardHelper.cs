@@ -11,11 +11,11 @@ namespace Al_Bratanor_Nashr.Helpers
 {
     public class ClipboardHelper : IClipboardHelper
     {
-        public void Copy(string body, string textbody, ClipBoardCopyTypes ClipBoardCopyTypes)
+        public void Copy(string body, string textbody, ClipBoardCopyTypes clipBoardCopyType)
         {
             DataPackage dataPackage = new DataPackage();
 
-            switch (ClipBoardCopyTypes)
+            switch (clipBoardCopyType)
             {
                 case ClipBoardCopyTypes.HTML:
                     string htmlFormat = HtmlFormatHelper.CreateHtmlFormat(body);

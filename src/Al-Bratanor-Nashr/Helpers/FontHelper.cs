@@ -51,13 +51,13 @@ internal class FontHelper : IFontHelper
             // The font set holds one entry per face, so a family with regular and bold faces
             // counts once after Distinct. A count equal to TTFFonts.Length means every listed
             // family is installed, provided the array has no duplicate names.
-            var versions = CanvasFontSet.GetSystemFontSet().Fonts
+            var installedFamilies = CanvasFontSet.GetSystemFontSet().Fonts
             .Where(c => ViewConstants.TTFFonts.Contains(c.FamilyNames.GetValueOrDefault("en-us")))
             .Select(fontFamily => fontFamily.FamilyNames["en-us"])
             .Distinct()
             .Count();
 
-            return versions == ViewConstants.TTFFonts.Length;
+            return installedFamilies == ViewConstants.TTFFonts.Length;
 
         }
         catch (InvalidOperationException ex)
@@ -79,15 +79,13 @@ internal class FontHelper : IFontHelper
             // A face is kept if it maps at least one of the sample Arabic letters, has a non-empty
             // English family name, and that name does not start with LQF. Distinct then merges
             // faces of the same family.
-            var filteredVersions = CanvasFontSet.GetSystemFontSet().Fonts
+            return CanvasFontSet.GetSystemFontSet().Fonts
                 .Where(c => SupportsArabic(c) &&
                             !string.IsNullOrEmpty(c.FamilyNames.GetValueOrDefault("en-us")) &&
                             !c.FamilyNames.GetValueOrDefault("en-us").StartsWith("LQF"))
                 .Select(fontFamily => fontFamily.FamilyNames["en-us"])
                 .Distinct()
                 .ToList();
-
-            return filteredVersions;
         }
         catch (InvalidOperationException ex)
         {

@@ -17,17 +17,17 @@ public class RtfClipboard : IRtfClipboard
     {
         var rtfEscaped = ToRtfUnicode(text);
 
-        // نrtf بسيط بخط واحد مع ترميز يونيكود
+        // rtf بسيط بخط واحد مع ترميز يونيكود
         string rtf =
     $@"{{\rtf1\ansi\deff0{{\fonttbl{{\f0\fnil {fontName};}}}}\viewkind4\uc1\pard\rtlpar\qr\lang1025\f0 {rtfEscaped}}}";
 
-        var dp = new DataPackage();
-        dp.SetRtf(rtf);
+        var dataPackage = new DataPackage();
+        dataPackage.SetRtf(rtf);
 
 
         // fallback نص عادي
-        dp.SetText(text);
-        Clipboard.SetContent(dp);
+        dataPackage.SetText(text);
+        Clipboard.SetContent(dataPackage);
         Clipboard.Flush();
     }
 
@@ -36,7 +36,7 @@ public class RtfClipboard : IRtfClipboard
     #region Private Methods
 
     /// <summary>
-    /// Convert the text to a Rtfe unicode.
+    /// Convert the text to RTF unicode.
     /// </summary>
     /// <param name="text">The text.</param>
     private string ToRtfUnicode(string text)

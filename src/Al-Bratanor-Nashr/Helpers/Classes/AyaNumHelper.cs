@@ -17,7 +17,7 @@ internal static class AyaNumHelper
     /// Array of aya numbers that need special correction to display the correct number.
     /// Format: "pageNum_wordAyaNumMD1_lineNum"
     /// </summary>
-    private static string[] AyaNumCorrects =["39_241_12",
+    private static string[] AyaNumCorrections =["39_241_12",
 "46_272_13",
 "55_43_11",
 "57_58_11",
@@ -83,7 +83,7 @@ internal static class AyaNumHelper
 
         // A linear exact string match over the list. With no match the default stands, so an
         // ArabicUnicode of 64000 returns 64001.
-        var matchingCode = AyaNumCorrects.FirstOrDefault(c => c == search);
+        var matchingCode = AyaNumCorrections.FirstOrDefault(c => c == search);
         if (matchingCode != null)
         {
             displayLayoutCode = 64467;

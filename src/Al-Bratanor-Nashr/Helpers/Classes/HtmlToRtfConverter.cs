@@ -113,10 +113,7 @@ namespace Al_Bratanor_Nashr.Helpers.Classes
             sb.Append(@"{\colortbl ;"); // first entry = auto
             foreach (var rgb in colors.Values)
             {
-                int r = rgb.r;
-                int g = rgb.g;
-                int b = rgb.b;
-                sb.Append(@"\red").Append(r).Append(@"\green").Append(g).Append(@"\blue").Append(b).Append(';');
+                sb.Append(@"\red").Append(rgb.r).Append(@"\green").Append(rgb.g).Append(@"\blue").Append(rgb.b).Append(';');
             }
             sb.Append('}');
             return sb.ToString();
@@ -211,7 +208,7 @@ namespace Al_Bratanor_Nashr.Helpers.Classes
                             if (named.HasValue)
                             {
                                 rgb = named.Value;
-                                key = $"{rgb.r},{rgb.g},{rgb.b}";
+                                key = ColorKey(rgb);
                             }
                             else
                             {

@@ -34,12 +34,12 @@ namespace Al_Bratanor_Nashr.Helpers.Classes
             // Check the Language is supported or not
             if (!string.IsNullOrEmpty(languageName) && ViewConstants.Languages.Contains(languageName))
             {
-                CultureInfo _cultureInfo = new CultureInfo(languageName);
+                CultureInfo cultureInfo = new CultureInfo(languageName);
 
-                Thread.CurrentThread.CurrentCulture = _cultureInfo;
-                Thread.CurrentThread.CurrentUICulture = _cultureInfo;
-                CultureInfo.DefaultThreadCurrentCulture = _cultureInfo;
-                CultureInfo.DefaultThreadCurrentUICulture = _cultureInfo;
+                Thread.CurrentThread.CurrentCulture = cultureInfo;
+                Thread.CurrentThread.CurrentUICulture = cultureInfo;
+                CultureInfo.DefaultThreadCurrentCulture = cultureInfo;
+                CultureInfo.DefaultThreadCurrentUICulture = cultureInfo;
             }
         }
     }

@@ -4,6 +4,6 @@ namespace Al_Bratanor_Nashr.Helpers.Interfaces
 {
     public interface IClipboardHelper
     {
-        void Copy(string body, string textbody, ClipBoardCopyTypes ClipBoardCopyTypes);
+        void Copy(string body, string textbody, ClipBoardCopyTypes clipBoardCopyType);
     }
 }
