@@ -18,7 +18,7 @@ class Program
         string zipPath = Path.Combine(appDirectory, ZIP_FILE_NAME); // e.g., "Nasher.zip"
         string statusPath = Path.Combine(appDirectory, INSTALL_STATUS_NAME); // Installation status file
         string exePath = Path.Combine(appDirectory, EXE_FILE_NAME); // e.g., "Al-Bratanor-Nashr.exe"
-        bool isUserUnInstalled = false;
+        bool isUninstalled = false;
 
         if (!Directory.Exists(appDirectory))
         {
@@ -30,10 +30,10 @@ class Program
             string status = File.ReadAllText(statusPath);
             if (status == "uninstalled")
             {
-                isUserUnInstalled = true;
+                isUninstalled = true;
             }
         }
-                // Write "uninstalled" to statuesFile if file doesn't exists
+        // Write "uninstalled" to the status file if it doesn't exist
         else
         {
             try
@@ -44,13 +44,13 @@ class Program
             {
                 // A protected folder: the run with admin rights below writes the status
             }
-            isUserUnInstalled = true;
+            isUninstalled = true;
         }          
         
         
 
         // Check if extraction is needed (fresh install or "uninstalled" status)
-        bool needsExtraction = isUserUnInstalled;
+        bool needsExtraction = isUninstalled;
 
         if (needsExtraction && File.Exists(zipPath))
         {
