@@ -28,7 +28,7 @@ namespace Al_Bratanor_Nashr.Components.Modals
 
         [Parameter]
         public long? SuraId { get; set; }
-        public Sura? CurrentSurah
+        public Sura? CurrentSura
         {
             get => Suras?.FirstOrDefault(c => c.Id == SelectedSuraId);
             set => SelectedSuraId = value?.Id ?? 1;
@@ -95,9 +95,9 @@ namespace Al_Bratanor_Nashr.Components.Modals
                 body.AddComponentParameter(34, "ValueExpression", (Expression<Func<long?>>)(() => StartAya));
                 body.AddComponentParameter(35, "ChildContent", (RenderFragment)(options =>
                 {
-                    if (CurrentSurah != null && CurrentSurah.AyaCount > 0)
+                    if (CurrentSura != null && CurrentSura.AyaCount > 0)
                     {
-                        for (long aya = 1; aya <= CurrentSurah.AyaCount; aya++)
+                        for (long aya = 1; aya <= CurrentSura.AyaCount; aya++)
                         {
                             options.OpenElement(36, "option");
                             options.AddAttribute(37, "value", aya);
@@ -125,9 +125,9 @@ namespace Al_Bratanor_Nashr.Components.Modals
                 body.AddComponentParameter(51, "ValueExpression", (Expression<Func<long?>>)(() => EndAya));
                 body.AddComponentParameter(52, "ChildContent", (RenderFragment)(options =>
                 {
-                    if (CurrentSurah != null && CurrentSurah.AyaCount > 0)
+                    if (CurrentSura != null && CurrentSura.AyaCount > 0)
                     {
-                        for (long aya = 1; aya <= CurrentSurah.AyaCount; aya++)
+                        for (long aya = 1; aya <= CurrentSura.AyaCount; aya++)
                         {
                             options.OpenElement(53, "option");
                             options.AddAttribute(54, "value", aya);
@@ -169,10 +169,10 @@ namespace Al_Bratanor_Nashr.Components.Modals
         protected override void OnParametersSet()
         {
             SelectedSuraId = SuraId ?? 1;
-            if (CurrentSurah is not null)
+            if (CurrentSura is not null)
             {
                 StartAya = 1;
-                EndAya = CurrentSurah.AyaCount;
+                EndAya = CurrentSura.AyaCount;
             }
             StateHasChanged();
         }
@@ -180,22 +180,22 @@ namespace Al_Bratanor_Nashr.Components.Modals
         private void CurrentSuraChanged(long id)
         {
             SelectedSuraId = id;
-            if (CurrentSurah is not null)
+            if (CurrentSura is not null)
             {
                 StartAya = 1;
-                EndAya = CurrentSurah.AyaCount;
+                EndAya = CurrentSura.AyaCount;
             }
             StateHasChanged();
         }
 
         private async Task SelectCopyRange()
         {
-            if (CurrentSurah is not null)
+            if (CurrentSura is not null)
                 if (StartAya > 0 && EndAya > 0)
                 {
                     SettingsHelper.LoadSettings();
 
-                    await QuranCopyHelper.SuraToClipboard(JS, CurrentSurah.Id, StartAya.Value, EndAya.Value);
+                    await QuranCopyHelper.SuraToClipboard(JS, CurrentSura.Id, StartAya.Value, EndAya.Value);
                 }
             await JS.InvokeVoidAsync("hideBootStrapModal", "#SelectCopyRange");
         }

@@ -454,7 +454,7 @@ namespace Al_Bratanor_Nashr.Components.Modals
         {
             builder.OpenRegion(sequence);
             builder.OpenComponent<CustomDropDownComponent>(0);
-            builder.AddComponentParameter(1, "DisplayOptionsItems", (IEnumerable<SelectListItem>)ViewConstants.FontColors);
+            builder.AddComponentParameter(1, "DisplayOptionsItems", ViewConstants.FontColors);
             builder.AddComponentParameter(2, "Value", value);
             builder.AddComponentParameter(3, "ValueChanged", EventCallback.Factory.Create<string>(this, setValue));
             builder.CloseComponent();

@@ -44,11 +44,11 @@ namespace Al_Bratanor_Nashr.Components.Pages
 
         private string MainClass { get; set; } = "windows";
 
-        private static Home _app;
+        private static Home _home;
 
         public Home()
         {
-            _app = this;
+            _home = this;
         }
 
         private bool FontsLoaded { get; set; }
@@ -374,28 +374,28 @@ namespace Al_Bratanor_Nashr.Components.Pages
         [JSInvokable]
         public static void LoadFirstPage()
         {
-            _app.LoadPage(ViewConstants.FIRST_QURAN_PAGE.ToString());
+            _home.LoadPage(ViewConstants.FIRST_QURAN_PAGE.ToString());
         }
 
 
         [JSInvokable]
         public static void LoadLastPage()
         {
-            _app.LoadPage(ViewConstants.LAST_QURAN_PAGE.ToString());
+            _home.LoadPage(ViewConstants.LAST_QURAN_PAGE.ToString());
         }
 
         [JSInvokable]
         public static void LoadNextPage()
         {
             var currentPageNumber = PageNumberCalculator.CalculatePageNumber(PageNumberCalculator.CurrentPage);
-            _app.LoadPage((currentPageNumber + 1).ToString());
+            _home.LoadPage((currentPageNumber + 1).ToString());
         }
 
         [JSInvokable]
         public static void LoadPrevPage()
         {
             var currentPageNumber = PageNumberCalculator.CalculatePageNumber(PageNumberCalculator.CurrentPage);
-            _app.LoadPage((currentPageNumber - 1).ToString());
+            _home.LoadPage((currentPageNumber - 1).ToString());
         }
 
         [JSInvokable]
@@ -408,7 +408,7 @@ namespace Al_Bratanor_Nashr.Components.Pages
         [JSInvokable]
         public static void GoToPage(string page)
         {
-            _app.LoadPage(page);
+            _home.LoadPage(page);
         }
         #endregion
     }

@@ -72,15 +72,15 @@ internal class HtmlHelper : IHtmlHelper
     /// <param name="xPathSelector">The html selector.</param>
     public void RemoveElementBySelector(HtmlNode parent, string xPathSelector)
     {
-        var spansToRemove = parent.SelectNodes(xPathSelector);
+        var nodes = parent.SelectNodes(xPathSelector);
         // SelectNodes returns null rather than an empty collection when nothing matches, hence the
         // early return.
-        if (spansToRemove == null)
+        if (nodes == null)
             return;
 
         // ToList takes a snapshot of the matches, so removing nodes cannot disturb the loop.
-        foreach (var span in spansToRemove.ToList())
-            span.Remove();
+        foreach (var node in nodes.ToList())
+            node.Remove();
     }
 
     /// <summary>
@@ -91,16 +91,16 @@ internal class HtmlHelper : IHtmlHelper
     /// <param name="replacementHtml">The replacement HTML.</param>
     public void ReplaceElementBySelector(HtmlNode parent, string xPathSelector, string replacementHtml)
     {
-        var spansToRemove = parent.SelectNodes(xPathSelector);
-        if (spansToRemove == null)
+        var nodes = parent.SelectNodes(xPathSelector);
+        if (nodes == null)
             return;
 
-        foreach (var span in spansToRemove.ToList())
+        foreach (var node in nodes.ToList())
         {
             // A fresh node is parsed for each match, because a single node cannot be inserted at
             // several places in the tree.
-            var newSpan = HtmlNode.CreateNode(replacementHtml);
-            span.ParentNode.ReplaceChild(newSpan, span);
+            var newNode = HtmlNode.CreateNode(replacementHtml);
+            node.ParentNode.ReplaceChild(newNode, node);
         }
     }
 
@@ -111,14 +111,14 @@ internal class HtmlHelper : IHtmlHelper
     /// <param name="xPathSelector">The html selector</param>
     public void UpdateElementBySelector(HtmlNode parent, string xPathSelector, Action<HtmlNode> callback)
     {
-        var spansToRemove = parent.SelectNodes(xPathSelector);
-        if (spansToRemove == null)
+        var nodes = parent.SelectNodes(xPathSelector);
+        if (nodes == null)
             return;
 
         // Matches stay in the tree, and the caller's callback changes them in place.
-        foreach (var span in spansToRemove)
+        foreach (var node in nodes)
         {
-            callback.Invoke(span);
+            callback.Invoke(node);
         }
     }
 
